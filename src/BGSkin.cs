@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A background skin.
+/// </summary>
+public class BGSkin : Skin {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A block skin.
+/// </summary>
+public class BlockSkin : Skin {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A currency asset; its name (e.g. "coin") keys the saved total.
+/// </summary>
+public class Currency : ScriptableObject {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A sound effects skin.
+/// </summary>
+public class SoundSkin : Skin {
+}

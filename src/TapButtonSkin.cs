@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A tap button skin.
+/// </summary>
+public class TapButtonSkin : Skin {
+}
