@@ -162,11 +162,9 @@ public class Levels : MonoBehaviour {
 			list = new JSONArray();
 		}
 
-		// Every level up to and including levelName is unlocked, but the loop stops before saving
-		// the named level itself.
+		// Every level up to and including levelName is unlocked and saved.
 		foreach (Level level in levels) {
 			level.Unlock();
-			if (level.name == levelName) break;
 
 			bool add = true;
 			for(int i = 0, count = list.Count; i < count; i++) {
@@ -180,6 +178,7 @@ public class Levels : MonoBehaviour {
 			if(add) {
 				list.Add( level.Serialize() );
 			}
+			if (level.name == levelName) break;
 		}
 		data[listKey] = list;
 

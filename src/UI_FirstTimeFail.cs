@@ -31,12 +31,10 @@ public class UI_FirstTimeFail : MonoBehaviour
 				}
 
 				firstTime = level.GetComponent<FirstTime>();
-				// Both fields are read only when firstTime is null. Otherwise coinAmount stays 0,
-				// so the text is written for any non-zero amount.
-				if (firstTime == null)
+				// A level without FirstTime leaves the panel as it is.
+				if (firstTime != null)
 				{
 						isFirstTime = firstTime.IsPlayerFirstTime;
-						coinAmount = firstTime.currencyAmount;
 				}
 
 				Refresh();
@@ -55,6 +53,7 @@ public class UI_FirstTimeFail : MonoBehaviour
 						{
 								coinText.text = firstTime.currencyAmount.ToString();
 						}
+						coinAmount = firstTime.currencyAmount;
 				}
 
 				isFirstTime = firstTime.IsPlayerFirstTime;

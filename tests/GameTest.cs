@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -30,9 +31,9 @@ public abstract class GameTest : IDisposable {
 	/// </summary>
 	protected static Levels Boot() {
 		Scenes.Boot();
-		Assert.True(Scenes.RunUntil(() => Host.LoadedScenes.Contains(Scenes.MainMenu) && UnityEngine.Object.FindObjectOfType<Levels>().Loaded));
+		Assert.True(Scenes.RunUntil(() => Host.LoadedScenes.Contains(Scenes.MainMenu) && Object.FindObjectOfType<Levels>().Loaded));
 		Host.Run(1);
-		return UnityEngine.Object.FindObjectOfType<Levels>();
+		return Object.FindObjectOfType<Levels>();
 	}
 
 	/// <summary>
