@@ -27,7 +27,7 @@ public static class Scenes {
 		levels.AddComponent<Levels>();
 		for (int p = 0; p < 2; p++) {
 			GameObject pack = Child(levels, "Pack " + (p + 1));
-			pack.AddComponent<LevelPack>();
+			pack.AddComponent<LevelPack>().alwaysUnlocked = p == 0;
 			if (p > 0) pack.AddComponent<PackStars>().starsNeeded = 6;
 			for (int l = 1; l <= 3; l++) {
 				GameObject level = Child(pack, "Level " + (p * 3 + l));
@@ -98,9 +98,7 @@ public static class Scenes {
 		Child(root, "Current Level").AddComponent<UI_CurrentLevel>().gameObject.AddComponent<TextMeshProUGUI>();
 		Child(root, "Coins").AddComponent<UI_TotalCurrency>().gameObject.AddComponent<TextMeshProUGUI>();
 		Child(root, "Coins").AddComponent<Animator>().controller = Controller("Idle", "OnCounterChanged", "Counter", ScriptableObject.CreateInstance<OnCounterChangedState>());
-		UI_Home play = Child(root, "Play").AddComponent<UI_Home>();
-		play.screenName = "MainMenu";
-		play.sceneName = LevelSelect;
+		Home(root, "Play", "MainMenu", LevelSelect);
 		Child(root, "Levels Button").AddComponent<UI_LoadScene>().sceneName = LevelSelect;
 		Child(root, "Delete Data").AddComponent<UI_DeleteAllData>().sceneName = MainMenu;
 		Child(root, "No More Levels").AddComponent<UI_OnNoMoreLevels>().gameObject.AddComponent<Text>();
@@ -155,9 +153,7 @@ public static class Scenes {
 		uiLevel.offerIcon = Child(offer, "Icon").AddComponent<Image>();
 		uiLevel.buttonEffectIcon = Child(tile, "Button Effect");
 		Child(root, "Level List").AddComponent<UI_Levels>().prefab = uiLevel;
-		UI_Home home = Child(root, "Home").AddComponent<UI_Home>();
-		home.screenName = "LevelSelect";
-		home.sceneName = MainMenu;
+		Home(root, "Home", "LevelSelect", MainMenu);
 	}
 
 	private static void BuildGame(GameObject root) {
@@ -222,9 +218,14 @@ public static class Scenes {
 		Child(root, "Quit").AddComponent<UI_GameQuit>();
 		Child(root, "Retry").AddComponent<UI_Retry>();
 		Child(root, "Wave Restart").AddComponent<UI_OnWaveRestart>();
-		UI_Home home = Child(root, "Home").AddComponent<UI_Home>();
-		home.screenName = "Game";
-		home.sceneName = MainMenu;
+		Home(root, "Home", "Game", MainMenu);
+	}
+
+	private static void Home(GameObject root, string name, string screen, string scene) {
+		UI_Home home = Child(root, name).AddComponent<UI_Home>();
+		home.screenName = screen;
+		home.sceneName = scene;
+		home.currencyReference = Object.FindObjectOfType<TotalCurrency>().currencyReference;
 	}
 
 	/// <summary>

@@ -521,6 +521,9 @@ public class Levels : MonoBehaviour {
 		foreach (LevelPack value in levelPacks) {
 			value.Clear();
 		}
+		foreach (Level value in levels) {
+			value.Clear();
+		}
 
 		FreshStart();
 	}

@@ -43,7 +43,7 @@ public class LoadMenu : MonoBehaviour {
 			SceneManager.LoadScene(menu);
 			loadingUI.gameObject.SetActive(false);
 		}
-		if (loadTimeout <= 0)
+		else if (loadTimeout <= 0)
 		{
 			loadTimeout = 0;
 			SceneManager.LoadScene(menu);

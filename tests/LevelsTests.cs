@@ -235,12 +235,14 @@ public class LevelsTests : GameTest {
 		PlayerPrefs.SetString("levels", "{\"list\":[{\"name\":\"Level 1\",\"isUnlocked\":true,\"stars\":{\"highest\":1}},{\"name\":\"\"}]}");
 		Levels levels = Boot();
 
-		Assert.True(levels.AllLevelPacks[0].IsUnlocked);
 		Assert.False(levels.AllLevelPacks[1].IsUnlocked);
 		Assert.True(levels.AllLevels[1].IsUnlocked);
 		Assert.False(levels.AllLevels[2].IsUnlocked);
 		Assert.True(levels.AllLevels[0].GetComponent<FirstTime>().IsPlayerFirstTime);
 
+		Object.Destroy(levels.AllLevelPacks[1].GetComponent<PackStars>());
+		levels.AllLevelPacks[1].Refresh();
+		Assert.True(levels.AllLevelPacks[1].IsUnlocked);
 		Level level2 = levels.AllLevels[1];
 		level2.Deserialize(levels.AllLevels[0].Serialize());
 		Assert.Equal(0, level2.GetComponent<Stars>().HighestAwarded);
