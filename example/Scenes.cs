@@ -174,6 +174,10 @@ public static class Scenes {
 				block.AddComponent<Animator>().controller = Controller("Idle", "Disappear", "Disappear", ScriptableObject.CreateInstance<OnDisappearDone>());
 			}
 		}
+		GameObject announcement = Prefab("Wave Announcement");
+		announcement.AddComponent<UI_Announcement>();
+		announcement.AddComponent<Animator>();
+		Child(root, "Announcer").AddComponent<Announcer>().latestAnnouncement = announcement.GetComponent<UI_Announcement>();
 		Child(root, "Detector").AddComponent<BlockDetector>();
 		Child(root, "Rules").AddComponent<Rules>();
 		GameObject objectives = Child(root, "Objectives");
@@ -235,7 +239,7 @@ public static class Scenes {
 	private static AnimatorController GameController() {
 		AnimatorController c = new AnimatorController();
 		AnimatorState preGame = c.AddState("PreGame", ScriptableObject.CreateInstance<PreGameState>());
-		AnimatorState wave = c.AddState("Wave", ScriptableObject.CreateInstance<WaveState>());
+		AnimatorState wave = c.AddState("Wave", ScriptableObject.CreateInstance<WaveState>(), ScriptableObject.CreateInstance<AnnouncementBehaviour>());
 		AnimatorState waveComplete = c.AddState("WaveComplete", ScriptableObject.CreateInstance<WaveCompleteState>());
 		AnimatorState fullStars = c.AddState("OfferFullStarsVideo", ScriptableObject.CreateInstance<OfferFullStarsVideoState>());
 		AnimatorState success = c.AddState("Success", ScriptableObject.CreateInstance<SuccessState>());
