@@ -9,6 +9,10 @@ public static class Program {
 		Scenes.Boot();
 		Scenes.RunUntil(() => Host.LoadedScenes.Contains(Scenes.MainMenu) && Object.FindObjectOfType<Levels>().Loaded);
 		Host.Run(1);
+		foreach (UI_DailyRewardItem day in Object.FindObjectsOfType<UI_DailyRewardItem>()) {
+			if (day.animator.IsSet("Available")) day.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		}
+		Host.Run(2.5f);
 		Levels levels = Object.FindObjectOfType<Levels>();
 		Debug.Log("== Main menu: current level " + levels.CurrentLevel.name + ", coins " + Object.FindObjectOfType<TotalCurrency>().Total);
 		Object.FindObjectOfType<UI_CurrentLevel>().PlayCurrentLevel();

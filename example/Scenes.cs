@@ -29,7 +29,7 @@ public static class Scenes {
 			GameObject pack = Child(levels, "Pack " + (p + 1));
 			pack.AddComponent<LevelPack>().alwaysUnlocked = p == 0;
 			if (p > 0) pack.AddComponent<PackStars>().starsNeeded = 6;
-			for (int l = 1; l <= 3; l++) {
+			for (int l = 1; l <= 3 + p; l++) {
 				GameObject level = Child(pack, "Level " + (p * 3 + l));
 				level.AddComponent<Level>().scene = GameScene;
 				level.AddComponent<Stars>();
@@ -40,6 +40,10 @@ public static class Scenes {
 		OfferReward offer = levels.transform.GetChild(0).GetChild(2).gameObject.AddComponent<OfferReward>();
 		offer.offerItem = "Block Skin 2";
 		offer.freeOffer = true;
+		offer = levels.transform.GetChild(1).GetChild(3).gameObject.AddComponent<OfferReward>();
+		offer.offerItem = "Block Skin 8";
+		offer.levelReward = OfferReward.LevelRewardOffer.RewardedVideoBlockSkin;
+		levels.transform.GetChild(0).GetChild(1).GetComponent<Level>().rateGame = true;
 		services.AddComponent<TotalStars>();
 		services.AddComponent<TotalCurrency>().currencyReference = Asset<Currency>("coin");
 		services.AddComponent<LegacyPlayerDataResolver>();
@@ -205,15 +209,23 @@ public static class Scenes {
 		next.AddComponent<Image>();
 		Child(next, "Label").AddComponent<TextMeshProUGUI>();
 		Child(root, "Block Smash").AddComponent<UI_BlockSmash>();
+		UI_RateGame rate = Child(root, "Rate Game").AddComponent<UI_RateGame>();
+		rate.gameObject.AddComponent<Animator>();
+		rate.starContainer = Child(rate.gameObject, "Stars");
+		for (int i = 1; i <= 5; i++) {
+			Child(rate.starContainer, "Star " + i).AddComponent<UI_StarRating>().gameObject.AddComponent<Animator>();
+			Child(rate.starContainer, "Star " + i).AddComponent<Button>();
+		}
 
 		UI_RewardOffer offer = Child(root, "Reward Offer").AddComponent<UI_RewardOffer>();
 		offer.rewardedButton = Child(offer.gameObject, "Watch").AddComponent<Button>();
 		Child(offer.rewardedButton.gameObject, "Coins").AddComponent<TextMeshProUGUI>();
-		offer.rewardedButton.gameObject.SetActive(false);
 		offer.freeOffer = Child(offer.gameObject, "Free").transform;
 		offer.freeOffer.gameObject.SetActive(false);
 		offer.bsMetal = Child(offer.gameObject, "Metal Blocks");
 		offer.bsMetal.SetActive(false);
+		offer.bsBoosterRaidersV2 = Child(offer.gameObject, "Raider Blocks");
+		offer.bsBoosterRaidersV2.SetActive(false);
 		UI_RewardPrompt prompt = Child(root, "Reward Prompt").AddComponent<UI_RewardPrompt>();
 		prompt.promptText = prompt.gameObject.AddComponent<TextMeshProUGUI>();
 		prompt.enabled = false;
@@ -326,9 +338,9 @@ public static class Scenes {
 
 	/// <summary>
 	/// Plays the level in play as a player would: starts it, breaks each wave's blocks as they
-	/// land, declines the full-stars video and presses next level.
+	/// land and declines the full-stars video.
 	/// </summary>
-	public static void PlayLevel() {
+	public static void PlayWaves() {
 		RunUntil(() => GameState() == "PreGame");
 		Object.FindObjectOfType<UI_PreGame>().TriggerStart();
 		while (RunUntil(() => GameState() == "OfferFullStarsVideo" || Object.FindObjectOfType<BlockDetector>().detectedBlocks.Count > 0) && GameState() != "OfferFullStarsVideo") {
@@ -341,7 +353,19 @@ public static class Scenes {
 		Object.FindObjectOfType<UI_GameBack>().OnBack();
 		RunUntil(() => GameState() == "Success");
 		Child(Object.FindObjectOfType<UI_OnLevelCleared>().gameObject, "First Time Passed").SetActive(true);
+	}
+
+	/// <summary>
+	/// Plays the level's waves, then presses next level, rating the game when asked.
+	/// </summary>
+	public static void PlayLevel() {
+		PlayWaves();
 		Object.FindObjectOfType<UI_NextLevel>().GetComponent<Button>().onClick.Invoke();
+		UI_RateGame rate = Object.FindObjectOfType<UI_RateGame>();
+		if (rate.GetComponent<Animator>().IsSet("onDisplay")) {
+			rate.UpdateStars(5);
+			rate.RateGame();
+		}
 		RunUntil(() => GameState() == "PreGame" || GameState() == null);
 	}
 }

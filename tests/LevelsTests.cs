@@ -38,7 +38,7 @@ public class LevelsTests : GameTest {
 		Levels levels = Boot();
 
 		Assert.True(levels.Loaded);
-		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, levels.AllLevels.Select(l => l.number));
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, levels.AllLevels.Select(l => l.number));
 		Assert.Equal(levels.AllLevelPacks[0], levels.OpenedLevelPack);
 		Assert.Equal("Level 1", levels.CurrentLevel.name);
 		Assert.True(levels.CurrentLevel.IsUnlocked);
@@ -129,7 +129,7 @@ public class LevelsTests : GameTest {
 		Complete(levels, 2);
 		Assert.Equal(6, Object.FindObjectOfType<TotalStars>().Collected);
 		Assert.Equal(0, Object.FindObjectOfType<PackStars>().Collected);
-		Assert.Equal(9, Object.FindObjectOfType<PackStars>().Total);
+		Assert.Equal(12, Object.FindObjectOfType<PackStars>().Total);
 		Assert.True(levels.AllLevelPacks[1].IsUnlocked);
 		levels.StartNextLevel();
 		AwaitGame();

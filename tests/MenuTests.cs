@@ -48,7 +48,7 @@ public class MenuTests : GameTest {
 		tile.GetComponent<Animator>().SetTrigger("OnOpen");
 		Host.Run(0.3f);
 		Assert.Equal(levels.AllLevelPacks[1], levels.OpenedLevelPack);
-		Assert.True(Scenes.RunUntil(() => Object.FindObjectsOfType<UI_Level>().Length == 3));
+		Assert.True(Scenes.RunUntil(() => Object.FindObjectsOfType<UI_Level>().Length == 4));
 		Assert.Equal("Level 4", Object.FindObjectsOfType<UI_Level>()[0].level.name);
 	}
 
@@ -91,7 +91,7 @@ public class MenuTests : GameTest {
 		Boot();
 		Assert.True(Object.FindObjectOfType<UI_OnNoMoreLevels>().GetComponent<Text>().enabled);
 
-		string all = string.Join(",", Enumerable.Range(1, 6).Select(i => "{\"name\":\"Level " + i + "\",\"isUnlocked\":true,\"stars\":{\"highest\":1}}"));
+		string all = string.Join(",", Enumerable.Range(1, 7).Select(i => "{\"name\":\"Level " + i + "\",\"isUnlocked\":true,\"stars\":{\"highest\":1}}"));
 		PlayerPrefs.SetString("levels", "{\"currentLevel\":\"\",\"list\":[" + all + "]}");
 		Levels levels = Restart();
 		Assert.Null(levels.CurrentLevel);
