@@ -16,6 +16,8 @@ public static class Scenes {
 	public const string GameScene = "Assets/Scenes/Game.unity";
 	public const string Transition = "Assets/Scenes/Transition.unity";
 
+	private static GameObject assets;
+
 	/// <summary>
 	/// The objects kept across scenes, the assets, and the first scene.
 	/// </summary>
@@ -64,10 +66,10 @@ public static class Scenes {
 		skins.tapButtonSkins.Add(Skin<TapButtonSkin>(services, "Tap Button 0"));
 		skins.tapButtonSkins.Add(Skin<TapButtonSkin>(services, "Tap Button 1"));
 
-		GameObject assets = Child(services, "Assets");
-		Reward(assets, "Rewards/Coins100", 100, null);
-		Reward(assets, "Rewards/Coins200", 200, null);
-		Reward(assets, "Rewards/BlockSkin", 0, skins.blockSkins[5]);
+		assets = Child(services, "Assets");
+		Reward("Rewards/Coins100", 100, null);
+		Reward("Rewards/Coins200", 200, null);
+		Reward("Rewards/BlockSkin", 0, skins.blockSkins[5]);
 		services.SetActive(true);
 		assets.SetActive(false);
 		SceneManager.LoadScene(Loading);
@@ -300,7 +302,6 @@ public static class Scenes {
 	}
 
 	private static GameObject Prefab(string name) {
-		GameObject assets = GameObject.FindObjectOfType<Levels>().transform.parent.Cast<Transform>().First(t => t.name == "Assets").gameObject;
 		return Child(assets, name);
 	}
 
@@ -310,8 +311,8 @@ public static class Scenes {
 		return skin.AddComponent<T>();
 	}
 
-	private static void Reward(GameObject assets, string path, int coins, Skin skin) {
-		RewardItem item = Child(assets, path).AddComponent<RewardItem>();
+	private static void Reward(string path, int coins, Skin skin) {
+		RewardItem item = Prefab(path).AddComponent<RewardItem>();
 		item.isCoin = skin == null;
 		item.amount = coins;
 		item.skin = skin;

@@ -264,7 +264,6 @@ namespace UnityEngine {
 		public Vector3 position { get; set; }
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
-		public int childCount { get { return children.Count; } }
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
@@ -468,12 +467,10 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 		private float simulationSpeed = 1;
-		public bool isPlaying { get; private set; }
 
 		public MainModule main { get { return new MainModule(this); } }
 
 		public void Play() {
-			isPlaying = true;
 		}
 
 		/// <summary>
