@@ -301,7 +301,11 @@ public static class Scenes {
 		return asset;
 	}
 
+	/// <summary>
+	/// A fresh prefab each time its scene loads, so it holds one set of components.
+	/// </summary>
 	private static GameObject Prefab(string name) {
+		Object.Destroy(Child(assets, name));
 		return Child(assets, name);
 	}
 

@@ -35,6 +35,12 @@ public class MenuTests : GameTest {
 		tiles[2].OnUnlock();
 		Host.Run(0.3f);
 		Assert.True(levels.AllLevels[2].IsUnlocked);
+
+		Object.FindObjectOfType<UI_Home>().Trigger();
+		Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<UI_LoadScene>() != null));
+		OpenLevelSelect()[1].OnPlay();
+		Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<Game>() != null));
+		Assert.Equal(levels.AllLevels[1], levels.InGameLevel);
 	}
 
 	[Fact]
