@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Offers a rewarded video that grants full stars; every exit path funnels through Leave, which
-/// hides the offer UI and fires "OfferFullStarsVideo_done".
+/// stops listening to Game, hides the offer UI and fires "OfferFullStarsVideo_done".
 /// </summary>
 public class OfferFullStarsVideoState : BaseGameState
 {
@@ -72,7 +72,7 @@ public class OfferFullStarsVideoState : BaseGameState
 
     /// <summary>
     /// Unsubscribes all three handlers because the video-watched one is added later, in
-    /// Game_OnWatchVideoEvent.
+    /// Game_OnWatchVideoEvent; Leave calls it too, so no handler outlives the state.
     /// </summary>
     private void OnDestroy()
     {
@@ -125,6 +125,7 @@ public class OfferFullStarsVideoState : BaseGameState
 
     private void Leave()
     {
+        OnDestroy();
         UI_FullStarsOffer ui = FindObjectOfType<UI_FullStarsOffer>();
 
         if (ui != null) {

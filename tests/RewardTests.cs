@@ -48,6 +48,7 @@ public class RewardTests : GameTest {
 		Assert.True(offer.videoRequired);
 		Assert.Equal("4000", offer.rewardedButton.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
 		Assert.Equal(Object.FindObjectOfType<Skins>().blockSkins[8], offer.OfferedSkin);
+		Object.Destroy(Object.FindObjectOfType<Streaks>());
 		Scenes.PlayWaves();
 		Assert.False(offer.OfferedSkin.isOwned);
 
@@ -56,7 +57,9 @@ public class RewardTests : GameTest {
 		Assert.True(offer.OfferedSkin.isOwned);
 		Assert.Equal("Block Skin 8", PlayerPrefs.GetString("BlockSkin"));
 		Assert.Equal("BLOCK SKIN UNLOCKED!", Object.FindObjectOfType<UI_RewardPrompt>().promptText.text);
-		Assert.True(Object.FindObjectOfType<UI_OnLevelCleared>().GetComponent<Animator>().IsSet("OnLevelCleared_OfferStoreRewardFullStars"));
+		Assert.True(Object.FindObjectOfType<UI_OnLevelCleared>().GetComponent<Animator>().IsSet("OnLevelCleared_OfferStoreReward"));
+		Assert.Equal(0, levels.InGameLevel.GetComponent<Stars>().HighestAwarded);
+		Assert.Equal(0, JSON.Parse(PlayerPrefs.GetString("levels"))["list"][6]["stars"]["highest"].AsInt);
 	}
 
 	private static UI_DailyRewardItem[] Days() {
