@@ -150,6 +150,12 @@ public class Level : MonoBehaviour {
 	public void Clear() {
 		isUnlocked = false;
 
+		FirstTime firstTime = GetComponent<FirstTime>();
+		if (firstTime != null) {
+			firstTime.IsPlayerFirstTime = true;
+			firstTime.firstTimeBadge = false;
+		}
+
 		Stars star = GetComponent<Stars>();
 		if (star != null) {
 			star.Clear();

@@ -24,5 +24,10 @@ public class UI_DeleteAllData : MonoBehaviour
 				{
 						levels.Clear();
 				}
+
+				foreach (Skin skin in FindObjectsOfType<Skin>())
+				{
+						skin.isOwned = false;
+				}
 		}
 }

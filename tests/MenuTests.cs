@@ -171,6 +171,9 @@ public class MenuTests : GameTest {
 		Levels levels = Boot();
 		Object.FindObjectOfType<UI_CurrentLevel>().PlayCurrentLevel();
 		Scenes.PlayLevel();
+		Scenes.PlayLevel();
+		Scenes.PlayLevel();
+		Assert.True(Object.FindObjectOfType<Skins>().blockSkins[2].isOwned);
 		Object.FindObjectOfType<UI_Home>().Trigger();
 		Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<UI_DeleteAllData>() != null));
 
@@ -180,7 +183,15 @@ public class MenuTests : GameTest {
 		Assert.Equal(0, Object.FindObjectOfType<TotalStars>().Collected);
 		Assert.Equal("Level 1", levels.CurrentLevel.name);
 		Assert.Equal(0, levels.AllLevels[0].GetComponent<Stars>().HighestAwarded);
+		Assert.False(levels.AllLevels[0].GetFirstTime().firstTimeBadge);
 		Assert.False(levels.AllLevels[1].IsUnlocked);
 		Assert.True(Scenes.RunUntil(() => Count("Scene loaded: MainMenu") == 3, 2));
+		Host.Run(1);
+		Assert.Equal("LEVEL 3", Object.FindObjectOfType<UI_OffersMainMenu>().levelText.text);
+
+		Object.FindObjectOfType<UI_CurrentLevel>().PlayCurrentLevel();
+		Scenes.PlayWaves();
+		Assert.Equal(50, Object.FindObjectOfType<TotalCurrency>().Total);
+		Assert.True(levels.AllLevels[0].GetFirstTime().firstTimeBadge);
 	}
 }
