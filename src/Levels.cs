@@ -227,6 +227,7 @@ public class Levels : MonoBehaviour {
 		} else {
 			currentLevel = inGameLevel = level;
 		}
+		nextIsActuallyCurrentHack = false;
 
 		// A retry keeps the failure flags from the previous attempt.
 		if (!retry) {
@@ -444,8 +445,8 @@ public class Levels : MonoBehaviour {
 			if (iter_pack.IsUnlocked) {
 				foreach (Level value in iter_pack.Levels) {
 					Stars stars = value.GetComponent<Stars>();
-					// Assumes every level in an unlocked pack has a Stars component.
-					if (stars.HighestAwarded == 0) {
+					// A level without a Stars component is skipped, as in Start.
+					if (stars != null && stars.HighestAwarded == 0) {
 						level = value;
 						pack = iter_pack;
 						break;
@@ -523,6 +524,12 @@ public class Levels : MonoBehaviour {
 		}
 		foreach (Level value in levels) {
 			value.Clear();
+		}
+		if (totalStars != null) {
+			totalStars.Refresh();
+		}
+		foreach (LevelPack value in levelPacks) {
+			value.Refresh();
 		}
 
 		FreshStart();

@@ -13,6 +13,8 @@ public class LoadScene : MonoBehaviour {
 	public bool unloadOnDisable = true;
 	public List<string> dontLoadIfTagsArePresent = new List<string>();
 
+	private bool loaded;
+
 	private void OnEnable() {
 		if (!loadOnEnable) {
 			return;
@@ -41,9 +43,16 @@ public class LoadScene : MonoBehaviour {
 		}
 
 		SceneManager.LoadScene(scene, additively ? LoadSceneMode.Additive : LoadSceneMode.Single);
+		loaded = true;
 	}
 
 	public void Unload() {
+		// Only a scene this loader loaded is unloaded.
+		if (!loaded) {
+			return;
+		}
+
+		loaded = false;
 		SceneManager.UnloadSceneAsync(scene);
 	}
 }

@@ -79,6 +79,8 @@ public class RetryLevelState : BaseGameState
 
     private void game_OnInterstitialWatchedEvent(bool success)
     {
+        FindObjectOfType<Game>().OnInterstitialWatchedEvent -= game_OnInterstitialWatchedEvent;
+
         Levels levels = FindObjectOfType<Levels>();
 
         if (levels == null || levels.InGameLevel == null) {

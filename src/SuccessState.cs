@@ -120,14 +120,14 @@ public class SuccessState : BaseGameState
             // The watch-video handler runs for a reward video, or for a full-stars video when the
             // reward is disabled and stars are not yet full; the checks exclude each other, so it
             // is subscribed at most once.
-            if (!rewardOffer.noReward) {
+            if (rewardOffer != null && !rewardOffer.noReward) {
                 game.OnFreeOfferClaimedEvent += Game_FreeOfferClaimed;
                 game.OnWatchVideoEvent += Game_OnWatchVideoEvent;
             }
 
             // Here offerVideo decides on a successful watch whether the reward or full stars is
             // granted.
-            if (!hasFullStars && rewardOffer.noReward) {
+            if (!hasFullStars && (rewardOffer == null || rewardOffer.noReward)) {
                 game.OnWatchVideoEvent += Game_OnWatchVideoEvent;
             }
 		}
@@ -268,6 +268,7 @@ public class SuccessState : BaseGameState
             game.OnWatchVideoEvent -= Game_OnWatchVideoEvent;
             game.OnVideoWatchedEvent -= Game_OnVideoWatchedEvent;
             game.OnFreeOfferClaimedEvent -= Game_FreeOfferClaimed;
+            game.OnLevelRetryEvent -= Game_OnLevelRetryEvent;
         }
     }
 

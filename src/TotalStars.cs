@@ -22,8 +22,8 @@ public class TotalStars : MonoBehaviour {
 		foreach (Level iter_level in levels.AllLevels) {
 			Stars stars = iter_level.GetComponent<Stars>();
 			if (stars == null) {
-				// Stops summing at the first level without Stars, so later levels are not counted.
-				return;
+				// A level without Stars adds nothing.
+				continue;
 			}
 			
 			collected += stars.HighestAwarded;

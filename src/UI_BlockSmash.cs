@@ -101,8 +101,8 @@ public class UI_BlockSmash : MonoBehaviour
 						UI_RateGame rateGame = FindObjectOfType<UI_RateGame>();
 						if (rateGame != null)
 						{
-								// The listener is added on every smash, so CompleteSmash runs once
-								// per smash that reached this point when the window closes.
+								// Added once, and removed in CompleteSmash when the window closes.
+								rateGame.WindowClosed.RemoveListener(CompleteSmash);
 								rateGame.WindowClosed.AddListener(CompleteSmash);
 								rateGame.Display();
 						}
@@ -121,6 +121,11 @@ public class UI_BlockSmash : MonoBehaviour
 
 		public void CompleteSmash()
 		{
+				UI_RateGame rateGame = FindObjectOfType<UI_RateGame>();
+				if (rateGame != null)
+				{
+						rateGame.WindowClosed.RemoveListener(CompleteSmash);
+				}
 				OnSmashComplete.Invoke();
 		}
 

@@ -19,6 +19,7 @@ public class UI_DailyRewardItem : MonoBehaviour
 		private Button button;
 		private RewardItem item;
 		private AnalyticsWrapper analytics;
+		private bool available;
 
 		void Start()
 		{
@@ -67,6 +68,7 @@ public class UI_DailyRewardItem : MonoBehaviour
 
 		public void Available()
 		{
+				available = true;
 				if (animator != null)
 				{
 						animator.SetTrigger("Available");
@@ -83,6 +85,13 @@ public class UI_DailyRewardItem : MonoBehaviour
 
 		void OnGet()
 		{
+				// Only the available day is claimed, and only once.
+				if (!available)
+				{
+						return;
+				}
+				available = false;
+
 				if (analytics == null)
 				{
 						analytics = FindObjectOfType<AnalyticsWrapper>();

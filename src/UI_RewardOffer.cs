@@ -183,7 +183,7 @@ public class UI_RewardOffer : MonoBehaviour {
 		if(rewardOnOffer == rvBGSkin || rewardOnOffer == rvBlockSkin) 
 		{
 			// Each level name maps to one image, a coin text and one skin; a name not listed
-			// leaves offeredSkin unset.
+			// leaves offeredSkin unset, and SkinOwnedCheck then turns the offer off.
 			if(levelName == "Level 7")
 			{
 				bsBoosterRaidersV2.SetActive(true);
@@ -275,7 +275,7 @@ public class UI_RewardOffer : MonoBehaviour {
 
 	public void SkinOwnedCheck()
 	{
-		if(offeredSkin != null && offeredSkin.isOwned)
+		if(offeredSkin == null || offeredSkin.isOwned)
 		{
 			noReward = true;
 		}

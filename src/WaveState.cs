@@ -83,7 +83,7 @@ public class WaveState : BaseGameState
         }
 		
 		if (!blockWaveSpawner.TrackIsEmpty) {
-            if (started && blockTutorial != null) {
+            if (started && blockTutorial != null && blockWaveTimer != null) {
                 bool hasBlocks = blockDetector.detectedBlocks.Count > 0;
 
                 // Pauses the timer while blocks are on screen and the tutorial still needs breaks,

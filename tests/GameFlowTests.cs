@@ -39,6 +39,7 @@ public class GameFlowTests : GameTest {
 		Levels levels = StartLevel();
 		BlockTutorial tutorial = Object.FindObjectOfType<Game>().gameObject.AddComponent<BlockTutorial>();
 		tutorial.breaksNeeded = 1;
+		Object.Destroy(Object.FindObjectOfType<BlockWaveSpawner>().transform.GetChild(1).GetComponent<BlockWaveTimer>());
 		PlayerPrefs.SetFloat("retries", 2);
 		Assert.False(Object.FindObjectOfType<BlockWaveSpawner>().enabled);
 		Assert.True(Object.FindObjectOfType<UI_PreGame>().enabled);
@@ -119,9 +120,14 @@ public class GameFlowTests : GameTest {
 			Host.Frame();
 			Assert.Equal("RetryLevel", Scenes.GameState());
 			Assert.Equal(retries, PlayerPrefs.GetFloat("retries").ToString());
+			if (retries == "0") {
+				Object.FindObjectOfType<IronSourceHandler>().LoadInterstitial();
+				Object.FindObjectOfType<IronSourceHandler>().ShowInterstitial("other");
+			}
 			AwaitPreGame();
 		}
-		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Ads: interstitial shown").Count);
+		Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Ads: interstitial shown").Count);
+		Assert.Equal(11, System.Text.RegularExpressions.Regex.Matches(log.ToString(), "ON_LEVEL_START").Count);
 	}
 
 	[Fact]
@@ -194,6 +200,7 @@ public class GameFlowTests : GameTest {
 		Levels levels = StartLevel();
 		Object.Destroy(Object.FindObjectOfType<Streaks>());
 		Object.Destroy(Object.FindObjectOfType<UI_FullStarsOffer>());
+		Object.Destroy(Object.FindObjectOfType<UI_RewardOffer>());
 		BlockDetector detector = Drop();
 		Assert.True(Scenes.RunUntil(() => {
 			detector.detectedBlocks.ForEach(b => b.GetComponent<Animator>().SetTrigger("Disappear"));

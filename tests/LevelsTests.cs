@@ -115,6 +115,8 @@ public class LevelsTests : GameTest {
 	public void FinishingAPackMovesToTheNextUnlockedPackOrBackToLevelSelect() {
 		Levels levels = Boot();
 		levels.UnlockUpToLevel("Level 3");
+		StartFromHome(levels, 0);
+		Complete(levels, 0);
 		StartFromHome(levels, 2);
 		Complete(levels, 0);
 		Assert.False(levels.AllLevelPacks[1].IsUnlocked);
@@ -246,5 +248,12 @@ public class LevelsTests : GameTest {
 		Level level2 = levels.AllLevels[1];
 		level2.Deserialize(levels.AllLevels[0].Serialize());
 		Assert.Equal(0, level2.GetComponent<Stars>().HighestAwarded);
+
+		Host.Reset(true);
+		Host.SceneLoaded += scene => { if (scene == Scenes.Loading) Object.Destroy(Object.FindObjectOfType<Stars>()); };
+		levels = Boot();
+		Assert.Null(levels.AllLevels[0].GetComponent<Stars>());
+		Assert.Equal("Level 2", levels.CurrentLevel.name);
+		Assert.Equal(18, Object.FindObjectOfType<TotalStars>().Total);
 	}
 }

@@ -142,6 +142,15 @@ public class MenuTests : GameTest {
 		Host.Frame();
 		Assert.Contains(Scenes.Transition, Host.LoadedScenes);
 		Assert.Equal(2, Count("Scene loaded: " + Scenes.Transition));
+
+		GameObject other = Scenes.Root("Other");
+		LoadScene skipped = other.AddComponent<LoadScene>();
+		skipped.scene = Scenes.Transition;
+		skipped.dontLoadIfTagsArePresent.Add("transition");
+		other.SetActive(true);
+		other.SetActive(false);
+		Host.Frame();
+		Assert.Contains(Scenes.Transition, Host.LoadedScenes);
 	}
 
 	[Fact]
@@ -176,6 +185,7 @@ public class MenuTests : GameTest {
 		Assert.True(Object.FindObjectOfType<Skins>().blockSkins[2].isOwned);
 		Object.FindObjectOfType<UI_Home>().Trigger();
 		Assert.True(Scenes.RunUntil(() => Object.FindObjectOfType<UI_DeleteAllData>() != null));
+		levels.AllLevelPacks[0].alwaysUnlocked = false;
 
 		Object.FindObjectOfType<UI_DeleteAllData>().Trigger();
 

@@ -19,6 +19,8 @@ public class RewardTests : GameTest {
 	public void AFreeLevelRewardIsClaimedOnClearAndEquippedAtTheSmash() {
 		Levels levels = Boot();
 		Assert.Equal("freeBlockSkin", levels.AllLevels[2].GetComponent<OfferReward>().offer);
+		levels.AllLevels[1].gameObject.AddComponent<OfferReward>().offer = "freeBlockSkin";
+		Assert.True(StartLevel(levels, "Level 2").noReward);
 		UI_RewardOffer offer = StartLevel(levels, "Level 3");
 		Skin skin = Object.FindObjectOfType<Skins>().blockSkins[2];
 		Assert.False(offer.noReward);
@@ -44,6 +46,10 @@ public class RewardTests : GameTest {
 	[Fact]
 	public void AVideoLevelRewardIsGrantedAndEquippedOnceWatched() {
 		Levels levels = Boot();
+		OfferReward unlisted = levels.AllLevels[5].gameObject.AddComponent<OfferReward>();
+		unlisted.levelReward = OfferReward.LevelRewardOffer.RewardedVideoBlockSkin;
+		unlisted.offer = "rvBlockSkin";
+		Assert.True(StartLevel(levels, "Level 6").noReward);
 		UI_RewardOffer offer = StartLevel(levels, "Level 7");
 		Assert.True(offer.videoRequired);
 		Assert.Equal("4000", offer.rewardedButton.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
@@ -66,6 +72,16 @@ public class RewardTests : GameTest {
 		return Object.FindObjectOfType<UI_DailyRewards>().rewardsContainer.GetComponentsInChildren<UI_DailyRewardItem>();
 	}
 
+	/// <summary>
+	/// Moves the last claim a day back and restarts.
+	/// </summary>
+	private static void NextDay() {
+		JSONObject dailies = JSON.Parse(PlayerPrefs.GetString("dailies")) as JSONObject;
+		dailies["lastDaily"] = DateTime.Now.AddDays(-1).AddMinutes(-1).ToString();
+		PlayerPrefs.SetString("dailies", dailies.ToString());
+		Restart();
+	}
+
 	[Fact]
 	public void DailyRewardsOpenOnceADayAndGrantTheDaysItem() {
 		Boot();
@@ -83,15 +99,19 @@ public class RewardTests : GameTest {
 
 		Restart();
 		Assert.Empty(Days());
-		JSONObject dailies = JSON.Parse(PlayerPrefs.GetString("dailies")) as JSONObject;
-		dailies["lastDaily"] = DateTime.Now.AddDays(-1).AddMinutes(-1).ToString();
-		PlayerPrefs.SetString("dailies", dailies.ToString());
-		Restart();
+		NextDay();
 		days = Days();
 		Assert.True(days[0].animator.IsSet("Claimed"));
 		Assert.True(days[1].animator.IsSet("Available"));
 		days[1].GetComponent<Button>().onClick.Invoke();
+		days[1].GetComponent<Button>().onClick.Invoke();
 		days[2].GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(300, Object.FindObjectOfType<TotalCurrency>().Total);
+		Assert.False(Object.FindObjectOfType<Skins>().blockSkins[5].isOwned);
+		Host.Run(2.1f);
+		Assert.Equal(2, JSON.Parse(PlayerPrefs.GetString("dailies"))["progress"].AsInt);
+		NextDay();
+		Days()[2].GetComponent<Button>().onClick.Invoke();
 		Assert.True(Object.FindObjectOfType<Skins>().blockSkins[5].isOwned);
 	}
 
