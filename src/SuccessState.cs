@@ -85,9 +85,7 @@ public class SuccessState : BaseGameState
 			AnalyticsWrapper analytics = FindObjectOfType<AnalyticsWrapper>();
 
 			if (analytics != null) {
-                string levelName = level.name;
-
-                analytics.OnLevelComplete(levelName, achievedStars, lives);
+                analytics.OnLevelComplete(level.name, achievedStars, lives);
 			}
 		}
 

@@ -294,7 +294,7 @@ public class UI_RewardOffer : MonoBehaviour {
 			return;
 		}
 		
-		levelName = (string)levelData["currentLevel"];
+		levelName = levelData["currentLevel"];
 		JSONArray rewardOfferArray = levelData[listKey] as JSONArray;
 
 		if(rewardOfferArray != null && !rewardOfferArray.IsNull)
@@ -304,7 +304,7 @@ public class UI_RewardOffer : MonoBehaviour {
 				JSONObject o = node as JSONObject;
 				if(o["name"] == levelName)
 				{
-					rewardOnOffer = (string)o["rewardOffer"];
+					rewardOnOffer = o["rewardOffer"];
 				}
 			}
 		}
