@@ -152,7 +152,7 @@ public static class Scenes {
 		uiLevel.levelNameText = Child(tile, "Name").AddComponent<Text>();
 		uiLevel.levelNumberText = Child(tile, "Number").AddComponent<TextMeshProUGUI>();
 		uiLevel.uiStars = Child(tile, "Stars").AddComponent<UI_Stars>();
-		uiLevel.uiStars.stars = Enumerable.Range(1, 3).Select(i => Child(uiLevel.uiStars.gameObject, "Star " + i).AddComponent<Image>()).ToArray();
+		uiLevel.uiStars.stars = Enumerable.Range(1, Stars.maxStars).Select(i => Child(uiLevel.uiStars.gameObject, "Star " + i).AddComponent<Image>()).ToArray();
 		uiLevel.firstTimeBadge = Child(tile, "Badge").AddComponent<Image>();
 		GameObject offer = Child(tile, "Offer");
 		offer.SetActive(false);

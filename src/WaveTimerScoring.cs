@@ -18,7 +18,7 @@ public class WaveTimerScoring : MonoBehaviour {
 
 	public void OnLevelComplete(Stars stars) {
 		float ratio = timeLimit > 0 ? timeLeft / timeLimit : 0;
-		int count = ratio >= stars.star3Ratio ? 3 : ratio >= stars.star2Ratio ? 2 : ratio >= stars.star1Ratio ? 1 : 0;
+		int count = ratio >= stars.star3Ratio ? Stars.maxStars : ratio >= stars.star2Ratio ? 2 : ratio >= stars.star1Ratio ? 1 : 0;
 		for (int i = 0; i < count; i++) {
 			stars.OnAchievedStar();
 		}
