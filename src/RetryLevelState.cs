@@ -79,7 +79,7 @@ public class RetryLevelState : BaseGameState
 
     private void game_OnInterstitialWatchedEvent(bool success)
     {
-        FindObjectOfType<Game>().OnInterstitialWatchedEvent -= game_OnInterstitialWatchedEvent;
+        OnDestroy();
 
         Levels levels = FindObjectOfType<Levels>();
 
